@@ -68,7 +68,7 @@ public static class Scenes
 		hero.ints = new int[8];
 		hero.bools = new bool[10];
 		// Slots 0-4 are the skills' cooldowns, set in Start; 5 is the delay after the hero's death.
-		hero.cooldowntimes = new float[] {0, 0, 0, 0, 0, 3};
+		hero.cooldowntimes = new float[] {0, 0, 0, 0, 0, 4};
 		hero.sounds = clips("Hit", "Hurt", "Heal", "Coin");
 		hero.healthSlider = many<UISlider>("HeroHealth", 1, true)[0];
 		hero.Labels = many<UILabel>("HeroLabel", 2, true);
