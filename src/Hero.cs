@@ -25,8 +25,6 @@ public class Hero : MonoBehaviour
 	public Animator heroAnimator;
 	public Boss bossScript;
 	public Variables variableScript;
-	private static System.Collections.Generic.Dictionary<string, int> dx;
-	private static System.Collections.Generic.Dictionary<string, int> dy;
 
 	void Awake()
 	{
