@@ -55,7 +55,7 @@ public class Boss : MonoBehaviour
 		if (!gameFinished)
 		{
 			health = System.Math.Max(health - a, 0);
-			healthSlider.value = (float) health / (float) maxHealth;
+			healthSlider.value = (float) health / maxHealth;
 			if (health == 0)
 			{
 				gameFinished = true;

@@ -398,7 +398,7 @@ public class Hero : MonoBehaviour
 		bossScript.changeHealth(point);
 		g.SetActive(true);
 		g.transform.localPosition = new Vector2(Random.Range(-0.5f, 0.5f), Random.Range(-0.6f, 0.6f));
-		ScoreFlash.Instance.PushScreen((Camera.main.WorldToScreenPoint(g.transform.position)), point.ToString());
+		ScoreFlash.Instance.PushScreen(Camera.main.WorldToScreenPoint(g.transform.position), point.ToString());
 		// With ints[3] percent chance a pickup drops. One time in three it is effects[4],
 		// otherwise effects[3].
 		if (Random.Range(0, 100) < ints[3])
@@ -495,7 +495,7 @@ public class Hero : MonoBehaviour
 		else
 		{
 			Labels[0].text = ints[5] + " / " + ints[1];
-			healthSlider.value = (float) ints[5] / (float) ints[1];
+			healthSlider.value = (float) ints[5] / ints[1];
 		}
 	}
 
@@ -552,14 +552,13 @@ public class Hero : MonoBehaviour
 				tPos[1].PlayForward();
 				// Heals 10-14 times stats[7], the selected boss number. For boss 3 that is 30-42,
 				// capped at max health below.
-				int a = Random.Range(10, 15) * stats[7];
-				ints[5] += a;
+				ints[5] += Random.Range(10, 15) * stats[7];
 				if (ints[5] > ints[1])
 				{
 					ints[5] = ints[1];
 				}
 				Labels[0].text = ints[5] + " / " + ints[1];
-				healthSlider.value = (float) ints[5] / (float) ints[1];
+				healthSlider.value = (float) ints[5] / ints[1];
 			}
 		}
 	}
