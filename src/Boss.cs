@@ -50,11 +50,11 @@ public class Boss : MonoBehaviour
 	/// <summary>
 	/// Takes a hit while the fight lasts. At 0 the fight is won and the values are handed over.
 	/// </summary>
-	public void changeHealth(int a)
+	public void changeHealth(int damage)
 	{
 		if (!gameFinished)
 		{
-			health = System.Math.Max(health - a, 0);
+			health = System.Math.Max(health - damage, 0);
 			healthSlider.value = (float) health / maxHealth;
 			if (health == 0)
 			{

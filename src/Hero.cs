@@ -381,13 +381,13 @@ public class Hero : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Damage roll: Random.Range(i, ii) excludes ii, and the result is multiplied by ints[0] and
-	/// doubled on a crit. For example, roll 12 with ints[0]=2 gives 24, or 48 on a crit.
+	/// Damage roll: Random.Range(min, max) excludes max, and the result is multiplied by ints[0]
+	/// and doubled on a crit. For example, roll 12 with ints[0]=2 gives 24, or 48 on a crit.
 	/// </summary>
-	public void damageToBoss(GameObject g, int i, int ii)
+	public void damageToBoss(GameObject effect, int min, int max)
 	{
 		audio.PlayOneShot(sounds[0]);
-		int point = Random.Range(i, ii);
+		int point = Random.Range(min, max);
 		point *= ints[0];
 		if (Random.Range(0, 100) < ints[2])
 		{
@@ -396,20 +396,20 @@ public class Hero : MonoBehaviour
 		// ints[6] totals damage dealt. saveValues passes it on.
 		ints[6] += point;
 		bossScript.changeHealth(point);
-		g.SetActive(true);
-		g.transform.localPosition = new Vector2(Random.Range(-0.5f, 0.5f), Random.Range(-0.6f, 0.6f));
-		ScoreFlash.Instance.PushScreen(Camera.main.WorldToScreenPoint(g.transform.position), point.ToString());
+		effect.SetActive(true);
+		effect.transform.localPosition = new Vector2(Random.Range(-0.5f, 0.5f), Random.Range(-0.6f, 0.6f));
+		ScoreFlash.Instance.PushScreen(Camera.main.WorldToScreenPoint(effect.transform.position), point.ToString());
 		// With ints[3] percent chance a pickup drops. One time in three it is effects[4],
 		// otherwise effects[3].
 		if (Random.Range(0, 100) < ints[3])
 		{
 			if (Random.Range(0, 3) == 0)
 			{
-				Instantiate(effects[4], g.transform.position, Quaternion.identity);
+				Instantiate(effects[4], effect.transform.position, Quaternion.identity);
 			}
 			else
 			{
-				Instantiate(effects[3], g.transform.position, Quaternion.identity);
+				Instantiate(effects[3], effect.transform.position, Quaternion.identity);
 			}
 		}
 		bossScript.hit();
@@ -478,9 +478,9 @@ public class Hero : MonoBehaviour
 	/// <summary>
 	/// Applies damage to the hero. At 0 or below it ends the fight, marks it lost and saves.
 	/// </summary>
-	public void changeHealth(int a)
+	public void changeHealth(int damage)
 	{
-		ints[5] -= a;
+		ints[5] -= damage;
 		audio.PlayOneShot(sounds[1]);
 		if (ints[5] <= 0)
 		{
@@ -508,9 +508,9 @@ public class Hero : MonoBehaviour
 		ES2.Save<int>(stats, "Stats");
 	}
 
-	public void playTweens(bool b)
+	public void playTweens(bool forward)
 	{
-		if (b)
+		if (forward)
 		{
 			for (int i = 0; i < 5; i++)
 			{
@@ -529,9 +529,9 @@ public class Hero : MonoBehaviour
 	/// <summary>
 	/// A true argument means a coin, false means a health pickup.
 	/// </summary>
-	public void collectCoin(bool b)
+	public void collectCoin(bool coin)
 	{
-		if (b)
+		if (coin)
 		{
 			audio.PlayOneShot(sounds[3]);
 			tPos[0].PlayForward();
@@ -563,9 +563,9 @@ public class Hero : MonoBehaviour
 		}
 	}
 
-	public void pauseTweens(bool b)
+	public void pauseTweens(bool open)
 	{
-		if (b)
+		if (open)
 		{
 			NGUITools.SetActive(tHeights[0].gameObject, true);
 			NGUITools.SetActive(tHeights[1].gameObject, true);
